@@ -34,10 +34,10 @@ namespace PribeNex
         public static async Task<(bool erfolg, string fehlertext)> RegistriereNeueLizenzAsync(string email)
         {
             string hwid
-                       = NetworkInfoGetter.GetMacAddress() + " - " + Environment
+                       = Self.GetMacAddress() + " - " + Environment
                                                                     .MachineName;
             string produktName = Anwendung.GetAssemblyFileNameWithoutExtension();
-            await NetworkInfoGetter.GetPublicIpAsync();
+            await Self.GetPublicIpAsync();
 
             var payload = new
             {
@@ -192,7 +192,7 @@ namespace PribeNex
                         GueltigBis = DateTime.TryParse(json_result["gueltig_bis"]?.ToString(), out DateTime gueltigBis)
                                               ? gueltigBis
                                               : (DateTime?)null,
-                        DialogModus = istGueltig ? ( istTest ? LizenzDialogModus.Testmodus : LizenzDialogModus.LizenzGueltig )
+                        DialogModus = istGueltig ? ( istTest ? LizenzDialogModus.LizenzGueltigTestversion : LizenzDialogModus.LizenzGueltigVollversion )
                                         : LizenzDialogModus.Kommunikationsfehler
                     };
                 }
@@ -260,7 +260,7 @@ namespace PribeNex
 
         public static void SpeichereLizenzInfo(string email, string status)
         {
-            string hwid = NetworkInfoGetter.GetMacAddress() + " - " + Environment.MachineName;
+            string hwid = Self.GetMacAddress() + " - " + Environment.MachineName;
             string produktName = Anwendung.GetAssemblyFileNameWithoutExtension();
             string inhalt = $"{email}|{produktName}|{hwid}|{status}";
             byte[] klartextBytes = LadeFixeAesInstanz().Verschluesseln(inhalt);

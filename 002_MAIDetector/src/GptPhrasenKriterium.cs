@@ -29,7 +29,7 @@ namespace MAIDetector
             {
                 // Overlapping keys each count: "Dies legt nahe, dass" also contains "Dies legt
                 // nahe", so that one sentence gives two hits and a score of 100.
-                if (text.Contains(phrase, StringComparison.OrdinalIgnoreCase))
+                if (text.IndexOf(phrase, StringComparison.OrdinalIgnoreCase) >= 0)
                     GefundenePhrasen.Add(phrase);
             }
 

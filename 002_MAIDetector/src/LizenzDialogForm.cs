@@ -40,18 +40,18 @@ namespace MAIDetector
 
             switch (_ergebnis.DialogModus)
             {
-                case LizenzDialogModus.Gültig:
+                case LizenzDialogModus.LizenzGueltigVollversion:
                     txtNachricht.Text = "✅ Lizenz gültig – Vollversion";
                     btnOk.Text = "Weiter";
                     break;
 
-                case LizenzDialogModus.TestGueltig:
+                case LizenzDialogModus.LizenzGueltigTestversion:
                     // If GueltigBis is null, the message ends without a date.
                     txtNachricht.Text = "🧪 Testlizenz gültig bis " + _ergebnis.GueltigBis?.ToShortDateString();
                     btnOk.Text = "Weiter";
                     break;
 
-                case LizenzDialogModus.TestAbgelaufen:
+                case LizenzDialogModus.LizenzAbgelaufen:
                     txtNachricht.Text =
                         "Die Testlizenz ist abgelaufen.\n" +
                         "Du kannst die Webseite aufrufen.";
@@ -62,9 +62,8 @@ namespace MAIDetector
                     btnAbbrechen.Visible = true;
                     break;
 
-                case LizenzDialogModus.NichtGefunden:
-                // Both enum values lead to the same registration form.
-                case LizenzDialogModus.NichtsGefunden:
+                // No stored licence leads to the registration form.
+                case LizenzDialogModus.LizenzNichtGefunden:
                     txtNachricht.Text = "Es wurde keine Lizenz gefunden.\nBitte registriere dich.";
                     btnOk.Text = "Registrieren";
                     btnAbbrechen.Visible = true;
@@ -82,7 +81,7 @@ namespace MAIDetector
                     btnOk.Text = "OK";
                     break;
 
-                case LizenzDialogModus.Fehler:
+                case LizenzDialogModus.Kommunikationsfehler:
                     txtNachricht.Text = (_ergebnis.Grund is not null) ? _ergebnis.Grund : "Kommunikationsfehler.";
                     btnOk.Text = "Schließen";
                     break;

@@ -20,8 +20,8 @@ namespace MAIDetector
             var ergebnis = OnlineLicenseManager.PruefeLizenzAsync().Result;
 
             // 🔁 Wiederhole bis gültige Lizenz oder gewünschtes Ende
-            while (ergebnis.DialogModus != LizenzDialogModus.Gültig &&
-                   ergebnis.DialogModus != LizenzDialogModus.TestGueltig)
+            while (ergebnis.DialogModus != LizenzDialogModus.LizenzGueltigVollversion &&
+                   ergebnis.DialogModus != LizenzDialogModus.LizenzGueltigTestversion)
             {
                 using var dlg = new LizenzDialogForm(ergebnis);
                 var result = dlg.ShowDialog();
@@ -62,7 +62,7 @@ namespace MAIDetector
             }
 
             // Zeige Hinweis zur Lizenznutzung im Testmodus
-            if (ergebnis.DialogModus == LizenzDialogModus.TestGueltig)
+            if (ergebnis.DialogModus == LizenzDialogModus.LizenzGueltigTestversion)
             {
                 using var dlg = new LizenzDialogForm(ergebnis);
                 dlg.ShowDialog();
@@ -70,7 +70,7 @@ namespace MAIDetector
 
             // The trial flag is passed on so the main form can tell trial use apart from the full
             // version.
-            Application.Run(new Form1(ergebnis.DialogModus == LizenzDialogModus.TestGueltig ));
+            Application.Run(new Form1(ergebnis.DialogModus == LizenzDialogModus.LizenzGueltigTestversion ));
         }
     }
 }
