@@ -11,7 +11,9 @@ namespace PribeNex
 {
     public static class OnlineLicenseManager
     {
-        private const string API_URL = "https://api.licensing.example/lizenz_check.php";
+        // Adresse des Lizenzservers, einstellbar über die Umgebungsvariable LIZENZSERVER_URL
+        private static string LizenzServerUrl => Environment.GetEnvironmentVariable("LIZENZSERVER_URL") ?? "https://api.licensing.example";
+        private static string API_URL => LizenzServerUrl + "/lizenz_check.php";
         private const string API_KEY = "YOUR_API_KEY"; // Dein API-Key
         private const string RegistryPath = "SOFTWARE\\BelriFen_Lizenz";
 
@@ -57,7 +59,7 @@ namespace PribeNex
                 using (HttpClient client = new HttpClient())
                 using (StringContent content = new StringContent(json, Encoding.UTF8, "application/json"))
                 {
-                    string serverURL = "https://api.licensing.example/lizenz_benutzer_registrieren.php";
+                    string serverURL = LizenzServerUrl + "/lizenz_benutzer_registrieren.php";
 
                     HttpResponseMessage response = await client.PostAsync(serverURL, content);
                     string responseText = await response.Content.ReadAsStringAsync();
@@ -279,7 +281,7 @@ namespace PribeNex
 
             using (HttpClient client = new HttpClient())
             {
-                HttpResponseMessage response = await client.GetAsync("https://api.licensing.example/produkte_liste.php?key=" + API_KEY);
+                HttpResponseMessage response = await client.GetAsync(LizenzServerUrl + "/produkte_liste.php?key=" + API_KEY);
                 if (!response.IsSuccessStatusCode) return null;
 
                 string json = await response.Content.ReadAsStringAsync();

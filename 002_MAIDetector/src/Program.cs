@@ -14,6 +14,7 @@ namespace MAIDetector
         static void Main()
         {
             ApplicationConfiguration.Initialize();
+            WindowsFormsSynchronizationContext.AutoInstall = false;
 
             // Blocks synchronously on the async check, because the message loop is not running
             // yet.
