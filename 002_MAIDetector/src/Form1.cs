@@ -159,7 +159,7 @@ namespace MAIDetector
         private void TxtInput_TextChanged(object sender, EventArgs e)
         {
             // Platzhalter ausblenden sobald echter Text eingegeben wird
-            if (!string.IsNullOrWhiteSpace(txtInput.Text) && platzhalterAktiv)
+            if (!string.IsNullOrWhiteSpace(txtInput.Text) && platzhalterAktiv && txtInput.Text != "📋 Text hier einfügen oder auf 'Aus Zwischenablage' klicken...")
             {
                 platzhalterAktiv = false;
                 txtInput.ForeColor = Color.Black;
