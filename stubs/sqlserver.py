@@ -68,7 +68,7 @@ def wert_bytes(typ, wert):
     code, laenge = typ
     if code == NVARCHAR:
         if laenge != 0xFFFF:
-            return b"\xff\xff" if wert is None else us_varchar_bytes(ucs2(str(wert)))
+            return b"\xff\xff" if wert is None else struct.pack("<H", len(ucs2(str(wert)))) + ucs2(str(wert))
         if wert is None:
             return struct.pack("<Q", NULL8)
         daten = ucs2(str(wert))
@@ -81,23 +81,17 @@ def wert_bytes(typ, wert):
         return b"\x01" + bytes([1 if wert else 0])
     if code == FLTN:
         return b"\x08" + struct.pack("<d", float(wert))
-    if code == DATETIMN:
-        if isinstance(wert, str):
-            wert = datetime.datetime.fromisoformat(wert)
-        tage = (wert - EPOCH).days
-        mitternacht = wert.replace(hour=0, minute=0, second=0, microsecond=0)
-        ticks = round((wert - mitternacht).total_seconds() * 300)
-        return b"\x08" + struct.pack("<iI", tage, ticks)
-    raise ValueError("Typ 0x%02X wird nicht unterstützt" % code)
-
-
-def us_varchar_bytes(daten):
-    return struct.pack("<H", len(daten)) + daten
+    if isinstance(wert, str):
+        wert = datetime.datetime.fromisoformat(wert)
+    tage = (wert - EPOCH).days
+    mitternacht = wert.replace(hour=0, minute=0, second=0, microsecond=0)
+    ticks = round((wert - mitternacht).total_seconds() * 300)
+    return b"\x08" + struct.pack("<iI", tage, ticks)
 
 
 class Leser:
-    def __init__(self, daten, pos=0):
-        self.daten, self.pos = daten, pos
+    def __init__(self, daten):
+        self.daten, self.pos = daten, 0
 
     def nimm(self, n):
         teil = self.daten[self.pos:self.pos + n]
