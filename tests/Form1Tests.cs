@@ -165,6 +165,35 @@ namespace Tests
         }
 
         [Fact]
+        public void Testversion_LeereEingabeZaehltNullUndWirdNichtAnalysiert()
+        {
+            using (var test = Zeige(true))
+            {
+                Dienst.Feld<TextBox>(test, "txtInput").Text = Beispiel;
+                Dienst.Feld<Button>(test, "btnClearInput").PerformClick();
+                Assert.Equal("0 / 5000 Zeichen", Dienst.Feld<Label>(test, "lblZeichenzähler").Text);
+
+                string hinweis = null;
+                using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
+                {
+                    // Closes the message box, which runs its own modal loop.
+                    timer.Tick += (s, e) =>
+                    {
+                        foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f != test && f != form).ToList())
+                        {
+                            hinweis = box.Text;
+                            box.Close();
+                        }
+                    };
+                    timer.Start();
+                    Dienst.Feld<Button>(test, "btnAnalysieren").PerformClick();
+                }
+                Assert.Equal("Hinweis", hinweis);
+                Assert.Empty(Dienst.Feld<ListBox>(test, "lstErgebnisse").Items);
+            }
+        }
+
+        [Fact]
         public void Zwischenablage_FuegtTextEin()
         {
             Clipboard.SetText("Ein Text aus der Zwischenablage.");

@@ -265,7 +265,7 @@ namespace MAIDetector
             lstErgebnisse.Items.Clear();
             // Removes the tooltip from the previous analysis before the list is refilled.
             listToolTip.SetToolTip(lstErgebnisse, null);
-            string input = txtInput.Text;
+            string input = platzhalterAktiv ? "" : txtInput.Text;
 
             if (string.IsNullOrWhiteSpace(input))
             {
@@ -310,7 +310,7 @@ namespace MAIDetector
             if (!testversion)
                 return;
 
-            int aktuelleZeichen = txtInput.Text.Length;
+            int aktuelleZeichen = platzhalterAktiv ? 0 : txtInput.Text.Length;
             lblZeichenzähler.Text = $"{aktuelleZeichen} / {ZeichenLimit} Zeichen";
 
             if (aktuelleZeichen > ZeichenLimit)
