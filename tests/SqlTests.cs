@@ -88,7 +88,7 @@ namespace Tests
         [Fact]
         public void DBLogging_SchreibtZeileUndDateiAbMindeststufe()
         {
-            db.ExecuteQuery("CREATE TABLE Log (Id INT PRIMARY KEY IDENTITY(1,1), LogMessage NVARCHAR(MAX), LogLevel INT, LogTimestamp DATETIME)");
+            db.ExecuteQuery(File.ReadAllText(Path.Combine(Dienst.Wurzel, "001_PribeNex", "Log.sql")));
             string datei = Path.GetTempFileName();
             var mindest = LogLevelExtensions.MinimumLogLevel;
             try
