@@ -88,6 +88,11 @@ namespace Tests
 
             foreach (var cb in Kriterien) cb.Checked = false;
             Assert.Equal("Kein Kriterium ausgewählt.", label.Text);
+
+            // Der Platzhalter ist kein Text: ein Haken rechnet nichts neu
+            Klicke("btnClearInput");
+            Kriterien.Single(cb => cb.Text == "GPT-Phrasen").Checked = true;
+            Assert.Equal("Kein Kriterium ausgewählt.", label.Text);
         }
 
         [Fact]

@@ -231,7 +231,7 @@ namespace MAIDetector
         private void CheckboxGeändert(object sender, EventArgs e)
         {
             // Erneute Berechnung aller Kriterien anstoßen, wenn ein Kriterium angehakt wird
-            if (txtInput.Text.Length < 10)
+            if (platzhalterAktiv || txtInput.Text.Length < 10)
                 return;
 
             string input = txtInput.Text;
