@@ -63,6 +63,11 @@ namespace Tests
                 new SqlParameter("@NextTan", SqlDbType.BigInt) { Direction = ParameterDirection.Output });
 
             Assert.Equal(42, tan);
+
+            // Jede Prozedur mit ihrem eigenen Ausgabeparameter
+            db.ExecuteQuery("CREATE PROCEDURE ZaehleTan AS SELECT COUNT(*) AS Anzahl FROM Tan");
+            db.ExecuteProcedure("ZaehleTan", out long anzahl, new SqlParameter("@Anzahl", SqlDbType.Int) { Direction = ParameterDirection.Output });
+            Assert.Equal(1, anzahl);
         }
 
         [Fact]

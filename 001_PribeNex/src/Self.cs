@@ -45,7 +45,7 @@ namespace PribeNex
         /// </summary>
         public static string GetFullAssemblyPath()
         {
-            return Path.Combine(AppContext.BaseDirectory, Process.GetCurrentProcess().ProcessName + ".exe");
+            return System.Reflection.Assembly.GetEntryAssembly()?.Location ?? Path.Combine(AppContext.BaseDirectory, Process.GetCurrentProcess().ProcessName + ".exe");
         }
 
         /// <summary>
@@ -63,7 +63,7 @@ namespace PribeNex
         {
             try
             {
-                return Path.GetFileNameWithoutExtension(Path.Combine(AppContext.BaseDirectory, Process.GetCurrentProcess().ProcessName + ".exe"));
+                return Path.GetFileNameWithoutExtension(GetFullAssemblyPath());
             }
             catch
             {

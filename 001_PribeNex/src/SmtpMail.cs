@@ -144,7 +144,7 @@ namespace PribeNex
         /// <returns></returns>
         public static MailMessage CreateMailMessage(string from, string to, string cc, string bcc, string subject, string body, bool isBodyHtml, string files) 
         {
-            MailMessage message;
+            MailMessage message = null;
             try
             {
                 message = new MailMessage
@@ -157,7 +157,7 @@ namespace PribeNex
 
                 if (!string.IsNullOrEmpty(to))
                 {
-                    foreach (string recipient in to.Split(';'))
+                    foreach (string recipient in to.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
                     {
                         message.To.Add(new MailAddress(recipient));
                     }
@@ -165,7 +165,7 @@ namespace PribeNex
 
                 if (!string.IsNullOrEmpty(cc))
                 {
-                    foreach (string recipient in cc.Split(';'))
+                    foreach (string recipient in cc.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
                     {
                         message.CC.Add(new MailAddress(recipient));
                     }
@@ -173,7 +173,7 @@ namespace PribeNex
 
                 if (!string.IsNullOrEmpty(bcc))
                 {
-                    foreach (string recipient in bcc.Split(';'))
+                    foreach (string recipient in bcc.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
                     {
                         message.Bcc.Add(new MailAddress(recipient));
                     }
@@ -181,7 +181,7 @@ namespace PribeNex
 
                 if (!string.IsNullOrEmpty(files))
                 {
-                    foreach (string path in files.Split(';'))
+                    foreach (string path in files.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
                     {
                         message.Attachments.Add(new Attachment(path));
                     }
@@ -189,6 +189,7 @@ namespace PribeNex
             }
             catch (Exception ex)
             {
+                message?.Dispose();
                 throw ex;
             }
 

@@ -269,7 +269,7 @@ namespace PribeNex
         /// Führt eine angegebene gespeicherte Prozedur aus.
         /// </summary>
         /// <param name="procedureName">Der Name der gespeicherten Prozedur.</param>
-        /// <param name="outputParameter">Der resultierende Ausgabeparameter der gespeicherten Prozedur.</param>
+        /// <param name="outputParameter">Der resultierende Ausgabeparameter der gespeicherten Prozedur (der erste nicht als Input übergebene Parameter; 0 ohne Wert).</param>
         /// <param name="parameters">Die erforderlichen Parameter für die gespeicherte Prozedur.</param>
         public void ExecuteProcedure(string procedureName, out long outputParameter, params SqlParameter[] parameters)
         {
@@ -288,7 +288,8 @@ namespace PribeNex
                     conn.Open();
                     cmd.ExecuteNonQuery();
                     conn.Close();
-                    outputParameter = (long)cmd.Parameters["@NextTan"].Value;
+                    var ausgabe = parameters.FirstOrDefault(p => p.Direction != ParameterDirection.Input);
+                    outputParameter = ausgabe?.Value is DBNull ? 0 : Convert.ToInt64(ausgabe?.Value);
                 }
 
 

@@ -191,6 +191,8 @@ namespace MAIDetector
         /// </summary>
         private void ErzeugeKriterienCheckboxen(Dictionary<string, double> alleErgebnisse)
         {
+            foreach (var alteBox in pnlKriterienFilter.Controls.OfType<CheckBox>().ToList())
+                alteBox.Dispose();
             pnlKriterienFilter.Controls.Clear();
 
             // Wie viele Spalten Checkboxen sollen pro Zeile sein?
@@ -265,6 +267,7 @@ namespace MAIDetector
             lstErgebnisse.Items.Clear();
             // Removes the tooltip from the previous analysis before the list is refilled.
             listToolTip.SetToolTip(lstErgebnisse, null);
+            letzterIndex = -1;
             string input = platzhalterAktiv ? "" : txtInput.Text;
 
             if (string.IsNullOrWhiteSpace(input))
@@ -438,11 +441,11 @@ namespace MAIDetector
 
         private double ExtrahiereProzentwert(string text)
         {
-            // Reads the first number followed by % with a comma decimal and parses it as de-DE.
-            // Returns -1 when no percentage is found.
-            var match = Regex.Match(text, @"([0-9]+,[0-9]+|[0-9]+)%");
+            // Reads the first number followed by % with a comma or dot decimal, as the current
+            // culture wrote it. Returns -1 when no percentage is found.
+            var match = Regex.Match(text, @"([0-9]+[,.][0-9]+|[0-9]+)%");
             if (match.Success)
-                if (double.TryParse(match.Value.Replace("%", ""), System.Globalization.NumberStyles.Float, new System.Globalization.CultureInfo("de-DE"), out double wert))
+                if (double.TryParse(match.Value.Replace("%", "").Replace(",", "."), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double wert))
                     return wert;
             return -1;
         }
