@@ -118,7 +118,6 @@ namespace Tests
             // Unter einer Kultur mit Dezimalpunkt zählt der ganze Wert
             Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
             Klicke("btnAnalysieren");
-            TooltipUeber(1);
             Assert.Equal("KI-Verdacht insgesamt\n\nGesamtergebnis aller Kriterien, gewichtet nach Relevanz.\nFraglich bei 32.5\u202F%.", TooltipUeber(0));
         }
 
