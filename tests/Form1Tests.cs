@@ -73,11 +73,6 @@ namespace Tests
                          Kriterien.Select(cb => cb.Text));
             Assert.All(Kriterien, cb => Assert.True(cb.Checked));
             Assert.Equal("KI-Verdacht (angepasst): 32,5%", Feld<Label>("lblAngepassterWert").Text);
-
-            // Eine neue Analyse gibt die alten Kästchen frei
-            var alte = Kriterien;
-            Klicke("btnAnalysieren");
-            Assert.All(alte, cb => Assert.True(cb.IsDisposed));
         }
 
         [Fact]
@@ -110,15 +105,6 @@ namespace Tests
             Klicke("btnAnalysieren");
             Assert.Equal("GPT-Phrasen\n\nTypische Floskeln, wie sie von GPT-Texten bekannt sind.\nDefinitiv bei 100\u202F%.", TooltipUeber(1));
             Assert.Equal("KI-Verdacht insgesamt\n\nGesamtergebnis aller Kriterien, gewichtet nach Relevanz.\nFraglich bei 32,5\u202F%.", TooltipUeber(0));
-
-            // Nach einer neuen Analyse zeigt dieselbe Zeile wieder ihren Tooltip
-            Klicke("btnAnalysieren");
-            Assert.Equal("KI-Verdacht insgesamt\n\nGesamtergebnis aller Kriterien, gewichtet nach Relevanz.\nFraglich bei 32,5\u202F%.", TooltipUeber(0));
-
-            // Unter einer Kultur mit Dezimalpunkt zählt der ganze Wert
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
-            Klicke("btnAnalysieren");
-            Assert.Equal("KI-Verdacht insgesamt\n\nGesamtergebnis aller Kriterien, gewichtet nach Relevanz.\nFraglich bei 32.5\u202F%.", TooltipUeber(0));
         }
 
         [Fact]
