@@ -295,10 +295,10 @@ namespace PribeNex
 
 
                 var aes = new AesVerschluesselung(key, iv);
-                string platztext = aes.Entschluesseln(encryptedPassword);
+                string klartext = aes.Entschluesseln(encryptedPassword);
 
                 SecureString secure = new SecureString();
-                foreach (char c in platztext)
+                foreach (char c in klartext)
                     secure.AppendChar(c);
                 secure.MakeReadOnly();
 
