@@ -240,8 +240,7 @@ namespace MAIDetector
 
             // The whole text is scored again so that the reweighting uses fresh per-criterion
             // values.
-            var ergebnis = analyseManager.BewerteText(input, testversion); // Testversion true/false je nach Betriebsmodus
-            var alleErgebnisse = ergebnis.Item2;
+            var alleErgebnisse = analyseManager.BewerteText(input, testversion).Einzelbewertungen; // Testversion true/false je nach Betriebsmodus
 
             // Gewichtungen + Angepassten Wert neu berechnen
             BerechneAngepasstenWert(input, alleErgebnisse);
@@ -279,9 +278,7 @@ namespace MAIDetector
                 return;
             }
 
-            var result = analyseManager.BewerteText(input, testversion);
-            double gesamtVerdacht = result.Item1;
-            Dictionary<string, double> alleErgebnisse = result.Item2;
+            var (gesamtVerdacht, alleErgebnisse) = analyseManager.BewerteText(input, testversion);
 
             lstErgebnisse.Items.Add($"KI-Verdacht insgesamt: {gesamtVerdacht}%");
 
